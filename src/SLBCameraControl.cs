@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component does nothing at runtime.
+/// </summary>
+public class SLBCameraControl : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+
+}
+}

@@ -26,7 +26,8 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static List<Routine> routines = new List<Routine>();
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		internal static List<Collider> colliders = new List<Collider>();
+		static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static bool beforeEndOfFrame;
 
 		public const float FrameTime = 0.02f;
@@ -45,7 +46,7 @@ namespace UnityEngine
 
 		static MethodInfo Method(Type type, string name, int args)
 		{
-			string key = type.FullName + "." + name + "/" + args;
+			var key = (type, name, args);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
@@ -163,6 +164,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && !go.keptOnLoad && go.transform.parent == null) Object.Destroy(go);
 			behaviours.RemoveAll(b => b.destroyed);
+			colliders.RemoveAll(c => c.destroyed);
 			invokes.RemoveAll(i => i.owner.destroyed);
 			routines.RemoveAll(r => r.owner.destroyed);
 			build();

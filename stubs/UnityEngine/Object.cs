@@ -84,6 +84,7 @@ namespace UnityEngine
 		{
 			c.gameObject = this;
 			components.Add(c);
+			if (c is Collider) EngineHost.colliders.Add((Collider)c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{

@@ -69,12 +69,7 @@ namespace UnityEngine
 
 		static List<Collider> Colliders()
 		{
-			List<Collider> list = new List<Collider>();
-			foreach (GameObject go in EngineHost.objects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is Collider && ((Collider)c).enabled) list.Add((Collider)c);
-			return list;
+			return EngineHost.colliders.FindAll(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy);
 		}
 
 		/// <summary>Moves every rigidbody by its velocity in small sub-steps, so that no fast box passes through another unseen.</summary>

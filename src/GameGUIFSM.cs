@@ -159,6 +159,7 @@ public class GameGUIFSM : MonoBehaviour
         try
         {
             Instance = this;
+            MissileCreator();
 
             if (bike == null)
             {

@@ -1,0 +1,20 @@
+using Xunit;
+
+public class ShootTests
+{
+	[Fact]
+	public void TapOnShootFiresAMissileFromThePoolAheadAndNoSecondWithinAFifthOfASecond()
+	{
+		Play play = new Play().StartRun();
+		play.Run("tap 400 240", "tap 400 240");
+		Assert.Single(play.ActiveMissiles);
+		UnityEngine.Transform missile = play.ActiveMissiles[0].transform;
+		float z = missile.position.z;
+		Assert.True(z > play.Bike.transform.position.z);
+		play.Run("frames 10");
+		Assert.True(missile.position.z > z + 50);
+		Assert.True(missile.position.z > play.Bike.transform.position.z);
+		play.Run("tap 400 240");
+		Assert.Equal(2, play.ActiveMissiles.Length);
+	}
+}

@@ -942,6 +942,7 @@ public class GameGUIFSM : MonoBehaviour
             if (bike.State == BikeFSM.BikeState.Running)
             {
                 bike.Jumping = true;
+                bike.PlayJumpAnim();
             }
         }
         catch (Exception ex)

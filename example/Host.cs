@@ -56,14 +56,13 @@ public class Host
 				break;
 			case "click":
 				GameObject button = GameObject.Find(word[1]);
-				if (button == null) { output.WriteLine(word[1] + " is not on screen"); break; }
-				button.SendMessage("OnMouseDown");
-				button.SendMessage("OnMouseUp");
+				if (button == null) output.WriteLine(word[1] + " is not on screen");
+				else Frames(1, null, () => { button.SendMessage("OnMouseDown"); button.SendMessage("OnMouseUp"); });
 				break;
 			case "call":
 				GameObject target = EngineHost.FindAny(word[1]);
 				if (target == null) output.WriteLine("no object " + word[1]);
-				else target.SendMessage(word[2], word.Length > 3 ? Argument(word[3]) : null);
+				else Frames(1, null, () => target.SendMessage(word[2], word.Length > 3 ? Argument(word[3]) : null));
 				break;
 			case "place": Place(EngineHost.FindAny(word[1]), Number(word[2]), word.Length > 3 ? Number(word[3]) : (float?)null); break;
 			case "reload": EngineHost.LoadLevel(Scene.Build); break;
@@ -78,22 +77,28 @@ public class Host
 		return !EngineHost.quitRequested;
 	}
 
-	void Frames(int count, params Touch[] extra)
+	/// <summary>
+	/// Runs frames; the tap, if any, and the button press, if any, come in the first. While the
+	/// finger holds the pad and its collider is enabled, the pad sets bike.Speeding.
+	/// </summary>
+	void Frames(int count, Touch? tap = null, Action press = null)
 	{
 		for (int i = 0; i < count && !EngineHost.quitRequested; i++)
 		{
-			List<Touch> touches = new List<Touch>(extra);
-			if (holding)
-			{
-				touches.Add(new Touch(PadPoint, TouchPhase.Stationary));
-				GameGUIFSM gui = GameGUIFSM.Instance;
-				if (gui != null && gui.uiElements[3].enabled) gui.bike.Speeding = true;
-			}
+			List<Touch> touches = new List<Touch>();
+			if (tap != null) touches.Add(tap.Value);
+			if (holding) touches.Add(new Touch(PadPoint, TouchPhase.Stationary));
 			Input.touches = touches.ToArray();
-			EngineHost.Frame();
+			EngineHost.Frame(() =>
+			{
+				GameGUIFSM gui = GameGUIFSM.Instance;
+				if (holding && gui != null && gui.uiElements[3].enabled) gui.bike.Speeding = true;
+				if (press != null) press();
+			});
 			Input.inputString = "";
 			Input.keysDown.Clear();
-			extra = new Touch[0];
+			tap = null;
+			press = null;
 		}
 		Input.touches = new Touch[0];
 	}

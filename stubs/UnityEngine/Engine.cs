@@ -137,8 +137,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>One frame of 0.02 s game time, times Time.timeScale.</summary>
-		public static void Frame()
+		/// <summary>
+		/// One frame of 0.02 s game time, times Time.timeScale. The host's input events (button
+		/// presses, OnMouseDown and OnMouseUp) run after the physics step and before Update.
+		/// </summary>
+		public static void Frame(Action inputEvents = null)
 		{
 			frameCount++;
 			beforeEndOfFrame = true;
@@ -150,6 +153,7 @@ namespace UnityEngine
 				Broadcast("FixedUpdate");
 				Physics.Step(Time.deltaTime);
 			}
+			if (inputEvents != null) inputEvents();
 			Broadcast("Update");
 			RunInvokes();
 			RunRoutines(false);

@@ -555,8 +555,8 @@ public class GameGUIFSM : MonoBehaviour
                     // 500, shown as 5 Can.
                     GasLeft = GasCount - (startTime * 100);
                     // Below 101 the bike is marked empty and the gauge starts blinking; the else
-                    // branch clears that state once GasLeft rises again, for example after
-                    // GasCountAdd or a purchase raises GasCount.
+                    // branch clears that state once GasLeft rises above 100 again, for example
+                    // after GasCountAdd or a purchase raises GasCount.
                     if (GasLeft < 101 && !bike.EmptyGas)
                     {
                         bike.EmptyGas = true;
@@ -564,7 +564,7 @@ public class GameGUIFSM : MonoBehaviour
                         GasNillSound.Play();
                     }
                     else
-                        if (GasLeft > 1 && bike.EmptyGas)
+                        if (GasLeft > 100 && bike.EmptyGas)
                         {
                             bike.EmptyGas = false;
                             CancelInvoke("GasFillerBlink");
@@ -572,8 +572,6 @@ public class GameGUIFSM : MonoBehaviour
                             GasBG.SetActive(true);
                         }
 
-                    // Between 1 and 10 the bike can be flagged non-empty by the branch above while
-                    // the gauge still reads empty.
                     if (GasLeft > 10)
                     {
                         GasText.text = (GasLeft * 0.01f) + " Can";

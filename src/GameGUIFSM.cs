@@ -645,13 +645,13 @@ public class GameGUIFSM : MonoBehaviour
         {
             if ((TotalCoinsCollected + CoinsCollected) >= BuyGasCoins)
             {
-                // Run coins are folded into the total here, then the part of the price they did
-                // not cover is taken from it. Example: 300 run coins and a 900 total at price 1000
-                // leave 900 + 300 - 700 = 500 and 0 run coins.
+                // Run coins are folded into the total here, then the whole price is taken from
+                // it. Example: 300 run coins and a 900 total at price 1000 leave 900 + 300 - 1000
+                // = 200 and 0 run coins.
                 TotalCoinsCollected = TotalCoinsCollected + CoinsCollected;
                 if (TotalCoinsCollected >= BuyGasCoins)
                 {
-                    TotalCoinsCollected = TotalCoinsCollected - (BuyGasCoins - CoinsCollected);
+                    TotalCoinsCollected = TotalCoinsCollected - BuyGasCoins;
                     CoinsCollected = 0;
                 }
 
@@ -671,10 +671,6 @@ public class GameGUIFSM : MonoBehaviour
         // Fuel granted equals the price after the increase: the first purchase costs 1000 but adds
         // 2000 to GasCount.
         GasCount = GasCount + BuyGasCoins;
-        // After the split-payment branch CoinsCollected is 0, so this adds nothing there. After a
-        // run-coins-only purchase the remaining run coins are added to the total while still being
-        // kept in CoinsCollected.
-        TotalCoinsCollected = TotalCoinsCollected + CoinsCollected;
         bike.LetGo();
         // Index 3 of uiElements is the control that ShowBuyGas turns off; the two methods rely on
         // the same slot.

@@ -42,4 +42,18 @@ public class BuyGasTests
 		Assert.Equal(0, play.Gui.CoinsCollected);
 		Assert.Equal(600, play.Gui.TotalCoinsCollected);
 	}
+
+	[Fact]
+	public void SkippingTheBuyBringsThePoliceAndEndsTheRun()
+	{
+		Play play = DryRun(0, 0);
+		play.Run("call GameGUI SkipGasContinue");
+		Assert.False(Play.Shown("BuyGas"));
+		Assert.False(play.Gui.GasNillSound.isPlaying);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(play.Bike.EndByGas);
+		Assert.True(play.Until(() => Play.Shown("Police"), 60));
+		Assert.True(play.Until(() => Play.Shown("ScoreLabel"), 200));
+		Assert.True(GameGUIFSM.GameEnd);
+	}
 }

@@ -27,4 +27,20 @@ public class FuelTests
 		Assert.False(Play.Shown("BuyGas"));
 		Assert.True(play.Bike.speed > 1000);
 	}
+
+	[Fact]
+	public void TheGaugeReadsCansWithABarClampedToFullAndNillGasAtTheBottom()
+	{
+		Play play = new Play().StartRun();
+		Transform bar = Play.Get("GasBar").transform;
+		Assert.Equal("23 Can", Play.Text("GasText"));
+		Assert.Equal(0.92f, bar.localScale.x, 4);
+		play.Run("call GameGUI GasCountAdd");
+		Assert.Equal("48 Can", Play.Text("GasText"));
+		Assert.Equal(1f, bar.localScale.x);
+		play.Gui.GasCount = 0;
+		play.Run("frames 1");
+		Assert.Equal("Nill GAS", Play.Text("GasText"));
+		Assert.Equal(0f, bar.localScale.x);
+	}
 }

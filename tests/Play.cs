@@ -43,11 +43,39 @@ public class Play
 	public static bool Shown(string name) { return Get(name).activeInHierarchy; }
 	public GameObject[] ActiveMissiles { get { return Gui.Missilescollection.Where(m => m.activeSelf).ToArray(); } }
 
-	/// <summary>Signs in a new player, picks the first car and plays until the run has started.</summary>
-	public Play StartRun(string name = "Ann")
+	public static string Slot(int i) { return Get("Player_" + i).transform.GetChild(0).GetComponent<TextMesh>().text; }
+	public Camera GuiCamera { get { return Get("GameGUI").camera; } }
+	public Camera SlbCamera { get { return Get("SLB").camera; } }
+
+	/// <summary>Signs in a new player, the first profile, and browses right to the given car.</summary>
+	public Play SignIn(string name = "Ann", int car = 0)
 	{
-		Run("call SLB ShowSignInScreen", "click Player_0", "type " + name, "click PlayNew", "call GameGUI PlayButtonHit", "frames 110");
+		Run("call SLB ShowSignInScreen", "click Player_0", "type " + name, "click PlayNew");
+		for (int i = 0; i < car; i++) Run("call GameGUI MoveRight", "frames 40");
 		return this;
+	}
+
+	/// <summary>Signs in, picks the car and plays until the run has started.</summary>
+	public Play StartRun(string name = "Ann", int car = 0)
+	{
+		SignIn(name, car);
+		Run("call GameGUI PlayButtonHit", "frames 110");
+		return this;
+	}
+
+	/// <summary>Places the blocker just ahead and waits until the car has met it.</summary>
+	public void HitBlocker()
+	{
+		int health = Bike.HealthCount;
+		Run("place Blocker 5");
+		Until(() => Bike.HealthCount != health);
+	}
+
+	/// <summary>The law ending: three civilians shot, then frames until the end screen shows.</summary>
+	public bool EndRun()
+	{
+		Run("call GameGUI CivilianShooted", "call GameGUI CivilianShooted", "call GameGUI CivilianShooted");
+		return Until(() => Shown("ScoreLabel"));
 	}
 
 	/// <summary>Frames until the condition holds; false if it never does within the limit.</summary>

@@ -62,7 +62,6 @@ namespace UnityEngine
 			components.Add(t);
 			EngineHost.objects.Add(this);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
@@ -210,7 +209,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { EngineHost.routines.RemoveAll(r => r.owner == (object)this); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentRef;
 		internal List<Transform> children = new List<Transform>();
@@ -232,7 +231,6 @@ namespace UnityEngine
 			get { return parentRef == null ? lr : parentRef.rotation * lr; }
 			set { lr = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return Vector3.Scale(Inverse(lossyScale), Quaternion.Inverse(rotation) * (p - position)); }
@@ -257,7 +255,6 @@ namespace UnityEngine
 		public Transform root { get { return parentRef == null ? this : parentRef.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.GetEnumerator(); }
 
 		public void Rotate(float x, float y, float z) { lr = lr * Quaternion.Euler(x, y, z); }
 		public void Rotate(Vector3 axis, float angle) { lr = lr * Quaternion.AngleAxis(angle, axis); }

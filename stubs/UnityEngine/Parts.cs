@@ -7,8 +7,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Escape }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape }
+	public enum TouchPhase { Stationary, Ended }
 
 	public struct Touch
 	{

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+	public enum ForceMode { Force, Impulse }
+	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
 	public class Collider : Component
 	{
@@ -48,7 +48,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 
 	public static class Physics
@@ -150,7 +149,7 @@ namespace UnityEngine
 					|| !Slab(ray.origin.y, ray.direction.y, min.y, max.y, ref near, ref far)
 					|| !Slab(ray.origin.z, ray.direction.z, min.z, max.z, ref near, ref far)) continue;
 				best = near;
-				hit = new RaycastHit { collider = c, distance = near, point = ray.origin + ray.direction * near };
+				hit = new RaycastHit { collider = c };
 			}
 			return hit.collider != null;
 		}

@@ -6,7 +6,7 @@ using UnityEngine;
 public class Bullet : MonoBehaviour {
 	
 	// Faster than the fastest car, 8500 a step or 170 units a second.
-	public float speed = 300f;
+	private float speed = 300f;
 	
 	public void BulletTrig () {
 		rigidbody.velocity = Vector3.forward * speed;

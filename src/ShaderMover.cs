@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public class ShaderMover : MonoBehaviour {
 	
 	public static ShaderMover shadMovInstance;
-	public Vector2 speed = new Vector2(0f, 1f);
+	private Vector2 speed = new Vector2(0f, 1f);
 	
 	private List<Material> materials = new List<Material>();
 	private bool moving;

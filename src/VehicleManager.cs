@@ -8,8 +8,8 @@ public class VehicleManager : MonoBehaviour {
 	
 	public int trafficDensity = 3;
 	public Vehicle[] vehicles;
-	public float firstDistance = 300f;
-	public float spacing = 120f;
+	private float firstDistance = 300f;
+	private float spacing = 120f;
 	
 	private int nextVehicle;
 	

@@ -8,8 +8,8 @@ public enum AdmofiAdPlacement { ADM_BOTTOM_HORIZONTAL }
 public static class AdmofiAndroid
 {
 	static bool[] ready = new bool[4];
-	public static bool bannerShown;
-	public static bool bannerHidden;
+	static bool bannerShown;
+	static bool bannerHidden;
 
 	static void Send(string message)
 	{

@@ -166,7 +166,7 @@ namespace UnityEngine
 		public static void LoadLevel(Action build)
 		{
 			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && !go.keptOnLoad && go.transform.parent == null) Object.Destroy(go);
+				if (!go.destroyed && !go.keptOnLoad && go.transform.parent == null) go.DestroyTree();
 			behaviours.RemoveAll(b => b.destroyed);
 			colliders.RemoveAll(c => c.destroyed);
 			invokes.RemoveAll(i => i.owner.destroyed);

@@ -24,19 +24,13 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
 
+		/// <summary>Clones a GameObject with its children and components.</summary>
 		public static Object Instantiate(Object original)
 		{
-			GameObject go = original as GameObject ?? ((Component)original).gameObject;
+			GameObject go = (GameObject)original;
 			GameObject copy = go.CloneTree(null);
 			copy.name = go.name + "(Clone)";
-			return original is GameObject ? copy : (Object)copy.GetComponent(original.GetType());
-		}
-
-		public static void Destroy(Object o)
-		{
-			GameObject go = o as GameObject;
-			if (go != null) go.DestroyTree(); else if (o is Component) ((Component)o).gameObject.components.Remove((Component)o);
-			o.destroyed = true;
+			return copy;
 		}
 
 		public static void DontDestroyOnLoad(Object o)

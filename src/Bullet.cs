@@ -16,4 +16,19 @@ public class Bullet : MonoBehaviour {
 		rigidbody.velocity = Vector3.zero;
 		gameObject.SetActive(false);
 	}
+	
+	/// <summary>
+	/// One of the player's missiles that meets a traffic car counts a civilian shot, shows the
+	/// warning and goes back to the pool. The blocker, the police car and the police's missile
+	/// count nothing.
+	/// </summary>
+	void OnCollisionEnter (Collision col) {
+		GameGUIFSM gui = GameGUIFSM.Instance;
+		Vehicle vehicle = col.gameObject.GetComponent<Vehicle>();
+		if (vehicle != null && !vehicle.Blocker && vehicle != gui.bike.Police_ref && System.Array.IndexOf(gui.Missilescollection, gameObject) >= 0) {
+			gui.CivilianShooted();
+			gui.DonotShoot.SetActive(true);
+			BulletReset();
+		}
+	}
 }

@@ -22,8 +22,7 @@ public class BuyGasTests
 		Play play = DryRun(runCoins, savedCoins);
 		play.Run("call GameGUI BoughtGasContinue", "frames 20");
 		Assert.False(Play.Shown("BuyGas"));
-		play.Run("call GameGUI CivilianShooted", "call GameGUI CivilianShooted", "call GameGUI CivilianShooted");
-		Assert.True(play.Until(() => Play.Shown("ScoreLabel")));
+		Assert.True(play.EndRun());
 		return PlayerPrefs.GetInt("Coins0");
 	}
 

@@ -71,10 +71,18 @@ public class Play
 		Until(() => Bike.HealthCount != health);
 	}
 
-	/// <summary>The law ending: three civilians shot, then frames until the end screen shows.</summary>
+	/// <summary>Places the named traffic car ahead and shoots it; the missile meets it within the frames.</summary>
+	public void ShootCar(string name)
+	{
+		Run("place " + name + " 40", "tap 400 240", "frames 15");
+	}
+
+	/// <summary>The law ending: three traffic cars shot, then frames until the end screen shows.</summary>
 	public bool EndRun()
 	{
-		Run("call GameGUI CivilianShooted", "call GameGUI CivilianShooted", "call GameGUI CivilianShooted");
+		ShootCar("TrafficCar_0");
+		ShootCar("TrafficCar_1");
+		ShootCar("TrafficCar_3");
 		return Until(() => Shown("ScoreLabel"));
 	}
 

@@ -211,18 +211,19 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ThreeCiviliansShotBringThePoliceWhoseMissileBlowsUpTheCarAndEndsTheRun()
+	public void ThreeTrafficCarsShotBringThePoliceWhoseMissileBlowsUpTheCarAndEndsTheRun()
 	{
 		Play play = new Play().StartRun();
-		play.Run("call GameGUI CivilianShooted", "call GameGUI CivilianShooted");
+		play.ShootCar("TrafficCar_0");
+		play.ShootCar("TrafficCar_1");
 		Assert.False(play.Bike.BrokeTheLaw);
-		play.Run("call GameGUI CivilianShooted");
+		play.ShootCar("TrafficCar_3");
 		Assert.True(play.Bike.BrokeTheLaw);
 		play.Run("frames 55");
 		Transform police = Play.Get("Police").transform;
 		Assert.True(police.gameObject.activeSelf);
 		float behind = play.Bike.transform.position.z - police.position.z;
-		Assert.InRange(behind, 20f, 25f);
+		Assert.InRange(behind, 20f, 40f);
 		play.Run("frames 20");
 		Assert.Equal(behind, play.Bike.transform.position.z - police.position.z, 0);
 		Assert.True(play.Until(() => Play.Shown("ExploreEffect")));

@@ -17,4 +17,25 @@ public class ShootTests
 		play.Run("tap 400 240");
 		Assert.Equal(2, play.ActiveMissiles.Length);
 	}
+
+	[Fact]
+	public void AMissileThatMeetsATrafficCarAheadShowsTheWarningAndGoesBackToThePool()
+	{
+		Play play = new Play().StartRun();
+		Assert.False(Play.Shown("DonotShoot"));
+		play.ShootCar("TrafficCar_0");
+		Assert.Equal(1, play.Gui.CiviliansShootCount);
+		Assert.True(Play.Shown("DonotShoot"));
+		Assert.Empty(play.ActiveMissiles);
+	}
+
+	[Fact]
+	public void AMissileThatMeetsTheBlockerCountsNothing()
+	{
+		Play play = new Play().StartRun();
+		play.Run("place Blocker 40", "tap 400 240", "frames 15");
+		Assert.Equal(0, play.Gui.CiviliansShootCount);
+		Assert.False(Play.Shown("DonotShoot"));
+		Assert.Single(play.ActiveMissiles);
+	}
 }

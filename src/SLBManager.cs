@@ -173,6 +173,7 @@ public class SLBManager : MonoBehaviour {
 					Debug.Log("Name Is"+i);
 			}
 			
+			PlayerProfilesCount=0;
 			for (int i = 0; i < NamesList.Length; i++) {
 				if(NamesList[i]!=System.String.Empty){
 					PlayerProfilesCount++;

@@ -89,6 +89,19 @@ public class SignInTests
 	}
 
 	[Fact]
+	public void ASecondListingCountsTheProfilesOnceAndANewPlayerTakesTheirPlaceInTheList()
+	{
+		Play play = new Play();
+		PlayerPrefs.SetString("PlayerNames", "Dora~");
+		play.Run("call SLB ShowSignInScreen", "call SLB ShowLeaderBoardScreen", "call SLB ShowSignInScreen");
+		Assert.Equal("New Player", Play.Slot(2));
+		Assert.False(Play.Shown("Player_3"));
+		play.Run("click Player_2", "type Eve", "click PlayNew");
+		Assert.Equal("Dora~Eve~", PlayerPrefs.GetString("PlayerNames"));
+		Assert.Equal(1, SLBManager.PlayerId);
+	}
+
+	[Fact]
 	public void TheLeaderboardListsProfilesByBestDistanceAndTiesByName()
 	{
 		Play play = new Play();

@@ -2,13 +2,18 @@ using UnityEngine;
 
 /// <summary>
 /// The name field of the new-player screen: typed keys build the name, a backspace takes the last
-/// character off, and the first key replaces the placeholder.
+/// character off, and the first key since the screen opened replaces the placeholder.
 /// </summary>
 public class NewPlayernNameInputHandler : MonoBehaviour {
 	
 	public string nameEntered = "Name";
 	
 	private bool typed;
+	
+	void OnEnable () {
+		nameEntered = "Name";
+		typed = false;
+	}
 	
 	void Update () {
 		foreach (char c in Input.inputString) {

@@ -64,7 +64,22 @@ namespace UnityEngine
 		{
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public void SetActive(bool value) { active = value; }
+		public void SetActive(bool value)
+		{
+			bool was = activeInHierarchy;
+			active = value;
+			if (!was && activeInHierarchy) Enabled();
+		}
+		/// <summary>OnEnable for each enabled script that has just become active in the hierarchy.</summary>
+		void Enabled()
+		{
+			foreach (Component c in components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && mb.enabled && !mb.destroyed) EngineHost.Call(mb, "OnEnable");
+			}
+			foreach (Transform child in transform.children.ToArray()) if (child.gameObject.active) child.gameObject.Enabled();
+		}
 
 		public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)

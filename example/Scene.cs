@@ -88,6 +88,7 @@ public static class Scene
 		gui.sm = mover;
 		gui.AddManager = ads;
 		gui.GasCount = 2500;
+		gui.carUnlockScore = 15000;
 		gui.buttonClip = Clip("Button");
 		gui.AllUnitsRespondSound = Clip("AllUnitsRespond");
 		gui.blastSound = Clip("Blast");

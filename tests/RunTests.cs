@@ -260,15 +260,15 @@ public class RunTests
 	{
 		Play play = new Play().StartRun();
 		play.Bike.godTests = true;
-		play.Gui.carUnlockScore = 300;
+		play.Gui.GasCount = 100000;
 		play.Run("hold");
-		Assert.True(play.Until(() => GameGUIFSM.CarsUnlockNum == 1, 1000));
-		Assert.True(play.Bike.transform.position.z - 33 > 300);
+		Assert.True(play.Until(() => GameGUIFSM.CarsUnlockNum == 1, 10000));
+		Assert.InRange(play.Bike.transform.position.z - 33, 15000, 15005);
 		Assert.Equal(1, PlayerPrefs.GetInt("Cars0"));
 		Assert.Equal("Car \n Unlocked", Play.Text("TapToSpeed"));
 		Assert.True(Play.Shown("TapToSpeed"));
-		Assert.True(play.Until(() => GameGUIFSM.CarsUnlockNum == 2, 1000));
-		Assert.True(play.Bike.transform.position.z - 33 > 600);
+		Assert.True(play.Until(() => GameGUIFSM.CarsUnlockNum == 2, 10000));
+		Assert.InRange(play.Bike.transform.position.z - 33, 30000, 30005);
 	}
 
 	[Fact]

@@ -64,8 +64,16 @@ public class Host
 				if (target == null) output.WriteLine("no object " + word[1]);
 				else Frames(1, null, () => target.SendMessage(word[2], word.Length > 3 ? Argument(word[3]) : null));
 				break;
-			case "place": Place(EngineHost.FindAny(word[1]), Number(word[2]), word.Length > 3 ? Number(word[3]) : (float?)null); break;
-			case "reload": EngineHost.LoadLevel(Scene.Build); break;
+			case "place":
+				GameObject placed = EngineHost.FindAny(word[1]);
+				if (placed == null) output.WriteLine("no object " + word[1]);
+				else Place(placed, Number(word[2]), word.Length > 3 ? Number(word[3]) : (float?)null);
+				break;
+			case "reload":
+				if (word.Length > 1 && word[1] == "cars") GameGUIFSM.carselectionEnd = true;
+				Time.timeScale = 1;
+				EngineHost.LoadLevel(Scene.Build);
+				break;
 			case "show": Show(); break;
 			case "gizmos":
 				foreach (GameObject go in EngineHost.AllObjects)

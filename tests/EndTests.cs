@@ -67,6 +67,8 @@ public class EndTests
 		play.Run("call GameGUI GamePause", "call GameGUI OnPauseGameEnd");
 		Assert.Equal(1, PlayerPrefs.GetInt("Coins0"));
 		Assert.Equal(Play.Text("Score"), PlayerPrefs.GetInt("HiScore0") + " m");
+		play.Run("reload", "frames 1");
+		Assert.True(play.Until(() => play.Bike.transform.position.z > 40, 200));
 	}
 
 	[Fact]
@@ -131,8 +133,7 @@ public class EndTests
 		Assert.True(play.Until(() => !GameGUIFSM.GameEnd, 200));
 
 		Assert.True(play.EndRun());
-		GameGUIFSM.carselectionEnd = true;
-		play.Run("reload", "frames 2");
+		play.Run("reload cars", "frames 2");
 		Assert.Equal(0x200000, play.GuiCamera.cullingMask);
 		Assert.False(GameGUIFSM.carselectionEnd);
 		Assert.True(Play.Shown("SelectCar_0"));

@@ -11,11 +11,15 @@ public class NewPlayernNameInputHandler : MonoBehaviour {
 	private bool typed;
 	
 	void OnEnable () {
-		nameEntered = "Name";
-		typed = false;
+		Clear();
 	}
 	
 	void Update () {
+		// Other screens may hide this one by their camera alone; until it shows again, the field
+		// holds the placeholder.
+		if (!Shown()) {
+			Clear();
+		}
 		foreach (char c in Input.inputString) {
 			if (!typed) {
 				nameEntered = "";
@@ -30,5 +34,19 @@ public class NewPlayernNameInputHandler : MonoBehaviour {
 			}
 		}
 		GetComponent<TextMesh>().text = nameEntered;
+	}
+	
+	void Clear () {
+		nameEntered = "Name";
+		typed = false;
+	}
+	
+	bool Shown () {
+		foreach (Camera view in Camera.allCameras) {
+			if ((view.cullingMask & 1 << gameObject.layer) != 0) {
+				return true;
+			}
+		}
+		return false;
 	}
 }

@@ -48,6 +48,8 @@ public class SignInTests
 		Assert.True(play.GuiCamera.enabled);
 		Assert.Equal(0x200000, play.GuiCamera.cullingMask);
 		Assert.Equal("Ann", Play.Text("SelectionName"));
+		play.Run("call SLB ShowSignInScreen", "click Player_3", "type Ann", "click PlayNew");
+		Assert.Equal("Name Already Exists", Play.Text("ValidateMessage"));
 		play.Run("call SLB ShowSignInScreen", "click Player_3", "frames 1");
 		Assert.Equal("Name", Play.Text("NameField"));
 		play.Run("type Eve", "click PlayNew");

@@ -159,6 +159,18 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The enabled cameras of active objects.</summary>
+		public static Camera[] allCameras
+		{
+			get
+			{
+				List<Camera> cameras = new List<Camera>();
+				foreach (GameObject go in EngineHost.objects)
+					if (go.activeInHierarchy && go.camera != null && go.camera.enabled) cameras.Add(go.camera);
+				return cameras.ToArray();
+			}
+		}
+
 		/// <summary>From the camera through the screen point, for the field of view and the screen's size.</summary>
 		public Ray ScreenPointToRay(Vector3 position)
 		{

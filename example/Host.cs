@@ -125,10 +125,8 @@ public class Host
 	/// <summary>What each enabled camera shows, then a line for the bike.</summary>
 	public void Show()
 	{
-		foreach (GameObject go in EngineHost.AllObjects)
+		foreach (Camera camera in Camera.allCameras)
 		{
-			Camera camera = go.camera;
-			if (camera == null || !camera.enabled || !go.activeInHierarchy) continue;
 			List<string> texts = new List<string>();
 			foreach (GameObject shown in EngineHost.AllObjects)
 			{
@@ -136,7 +134,7 @@ public class Host
 				if (mesh != null && shown.activeInHierarchy && (camera.cullingMask & 1 << shown.layer) != 0 && mesh.text.Trim() != "")
 					texts.Add(Regex.Replace(mesh.text.Trim(), @"\s+", " "));
 			}
-			if (texts.Count > 0) output.WriteLine(go.name + " shows: " + string.Join(" | ", texts));
+			if (texts.Count > 0) output.WriteLine(camera.gameObject.name + " shows: " + string.Join(" | ", texts));
 		}
 		BikeFSM bike = Bike;
 		Vector3 p = bike.transform.position;

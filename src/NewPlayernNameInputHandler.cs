@@ -16,8 +16,8 @@ public class NewPlayernNameInputHandler : MonoBehaviour {
 	
 	void Update () {
 		// Other screens may hide this one by their camera alone; until it shows again, the field
-		// holds the placeholder.
-		if (!Shown()) {
+		// holds the placeholder. Only a typed field needs the look at the cameras.
+		if (typed && !Shown()) {
 			Clear();
 		}
 		foreach (char c in Input.inputString) {

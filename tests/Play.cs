@@ -71,7 +71,7 @@ public class Play
 		Until(() => Bike.HealthCount != health);
 	}
 
-	/// <summary>Places the named traffic car ahead and shoots it; the missile meets it within the frames.</summary>
+	/// <summary>Places the named car or blocker ahead and shoots at it; the missile meets it within the frames.</summary>
 	public void ShootCar(string name)
 	{
 		Run("place " + name + " 40", "tap 400 240", "frames 15");

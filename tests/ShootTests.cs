@@ -33,7 +33,7 @@ public class ShootTests
 	public void AMissileThatMeetsTheBlockerCountsNothing()
 	{
 		Play play = new Play().StartRun();
-		play.Run("place Blocker 40", "tap 400 240", "frames 15");
+		play.ShootCar("Blocker");
 		Assert.Equal(0, play.Gui.CiviliansShootCount);
 		Assert.False(Play.Shown("DonotShoot"));
 		Assert.Single(play.ActiveMissiles);

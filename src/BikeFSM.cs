@@ -779,8 +779,10 @@ public class BikeFSM : MonoBehaviour
             Invoke("StopLoveBlink", 2.0f);
             if (HealthCount < 0) {
                 HealthCount = 0;
+                return;
             }
-            // HealthCount was clamped to 0 just above, so this index stays at or above 0. It only
+            // A hit after health reached 0 returns just above, so the ending that started at 0 runs
+            // once, and this index stays at or above 0. It only
             // stays in range while HealthCount is below the length of healthIndicatorFillers,
             // which holds HealthCountValue entries.
             healthIndicatorFillers[HealthCount].SetActive(false);

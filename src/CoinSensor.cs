@@ -81,5 +81,7 @@ public class CoinSensor : MonoBehaviour {
 	{
 		Move=false;
 		transform.localPosition=Offsetpos;
+		if(!GasCan)
+			this.renderer.enabled=true;
 	}
 }

@@ -819,8 +819,8 @@ public class GameGUIFSM : MonoBehaviour
     public void CivilianShooted()
     {
         CiviliansShootCount++;
-    	// A third civilian hit ends the run. Later hits start the end coroutine again.
-    	if (CiviliansShootCount >= 3)
+    	// A third civilian hit ends the run. Later hits do not start the end coroutine again.
+    	if (CiviliansShootCount == 3)
     	{
      		StartCoroutine(bike.GameendsByExeedingLaw());
     	}

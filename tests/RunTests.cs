@@ -89,6 +89,7 @@ public class RunTests
 		Assert.True(coin.position.z < play.Bike.transform.position.z);
 		play.Run("frames 75");
 		Assert.True(Vector3.Distance(met, coin.position) < 1.5f);
+		Assert.True(coin.GetComponent<Renderer>().enabled);
 		Assert.Equal(1, play.Gui.CoinsCollected);
 	}
 
@@ -173,8 +174,12 @@ public class RunTests
 			{
 				while (play.Bike.HealthCount > 0) play.HitBlocker();
 				Assert.True(play.Bike.BrokeTheLaw);
+				play.Gui.CoinsCollected = 1;
+				play.Run("place TrafficCar_0 5", "frames 40");
 				Assert.True(play.Until(() => Play.Shown("Police")));
 				Assert.True(play.Until(() => Play.Shown("ScoreLabel")));
+				play.Run("frames 200");
+				Assert.Equal(1, PlayerPrefs.GetInt("Coins0"));
 			}
 		}
 	}
@@ -215,11 +220,15 @@ public class RunTests
 	{
 		Play play = new Play().StartRun();
 		play.ShootCar("TrafficCar_0");
-		play.ShootCar("TrafficCar_1");
+		play.Gui.CoinsCollected = 1;
+		// The second shot hits; the third missile flies to a car far ahead and meets it only after
+		// the third hit below has started the ending.
+		play.Run("place TrafficCar_1 40", "tap 400 240", "frames 10", "place TrafficCar_0 300", "place TrafficCar_1 320", "tap 400 240", "frames 10");
 		Assert.False(play.Bike.BrokeTheLaw);
 		play.ShootCar("TrafficCar_3");
 		Assert.True(play.Bike.BrokeTheLaw);
 		play.Run("frames 55");
+		Assert.Equal(4, play.Gui.CiviliansShootCount);
 		Transform police = Play.Get("Police").transform;
 		Assert.True(police.gameObject.activeSelf);
 		float behind = play.Bike.transform.position.z - police.position.z;
@@ -231,6 +240,8 @@ public class RunTests
 		Assert.True(play.Bike.rigidbody.velocity.y > 50);
 		Assert.True(play.Until(() => Play.Shown("ScoreLabel")));
 		Assert.True(GameGUIFSM.GameEnd);
+		play.Run("frames 200");
+		Assert.Equal(1, PlayerPrefs.GetInt("Coins0"));
 	}
 
 	[Fact]

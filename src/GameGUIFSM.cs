@@ -659,9 +659,10 @@ public class GameGUIFSM : MonoBehaviour
             }
             else
             {
-                // On failure the price stays the same and the buy panel stays open. Time.timeScale
-                // was already set to 1 above, so the game is no longer frozen behind the panel.
+                // On failure the price stays the same and the buy panel stays open, with the game
+                // frozen behind it again.
                 BuyGasText.text = "Less coins \n to \n Buy";
+                Time.timeScale = 0f;
                 return;
             }
         }
@@ -1319,9 +1320,8 @@ public class GameGUIFSM : MonoBehaviour
         if (Lock.activeSelf)
         {
             SelcctiobButtons[2].SetActive(false);
-            // This label assumes 15000 m per car, which is half of carUnlockScore's default of
-            // 30000; changing either one leaves the text out of step with the real threshold.
-            int text = ActiveCarNum * 15;
+            // The label shows the real threshold, carUnlockScore per car, in thousands of metres.
+            int text = ActiveCarNum * carUnlockScore / 1000;
             UnlockText.text = "Unlock at " + text + "000 m";
             
         }

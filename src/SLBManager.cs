@@ -261,7 +261,8 @@ public class SLBManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Rejects names containing the '~' separator, names with no Latin letter, the placeholder
-	/// "Name", and names already stored. A name that passes is saved at once.
+	/// "Name", the list's label "New Player", and names already stored. A name that passes is
+	/// saved at once.
 	/// </summary>
 	bool ValidateName(string Name){
 		Debug.Log("Name Entered is :"+Name);
@@ -275,7 +276,7 @@ public class SLBManager : MonoBehaviour {
 			StartCoroutine(NameValidatedReplyMessage());
 			ValidateMessageText.text="Enter Valid Name";
 			return false;
-		}else if(Name=="Name"){
+		}else if(Name=="Name"||Name=="New Player"){
 			ValidateMessageText.gameObject.SetActive(true);
 			StartCoroutine(NameValidatedReplyMessage());
 			ValidateMessageText.text="Not Valid Name";
@@ -290,7 +291,7 @@ public class SLBManager : MonoBehaviour {
 				NamesList=NamesListString.Split('~');
 
 				for (int i = 0; i < NamesList.Length; i++) {
-					if(NamesList[i].Equals(Name.Trim(),System.StringComparison.CurrentCulture)){
+					if(NamesList[i].Trim().Equals(Name.Trim(),System.StringComparison.CurrentCulture)){
 						
 						ValidateMessageText.gameObject.SetActive(true);
 						StartCoroutine(NameValidatedReplyMessage());

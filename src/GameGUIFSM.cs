@@ -263,12 +263,12 @@ public class GameGUIFSM : MonoBehaviour
     {
         // Timer is first invoked one second after play begins, while startTime is still 0. The
         // hint is scheduled 4 seconds later and hidden when startTime reaches 7.
-        if (startTime == 0 & copMesSessionCount == 2)
+        if (startTime == 0 && copMesSessionCount == 2)
         {
-            Invoke("showSpeedMessage", 3f + 1f);
+            Invoke("showSpeedMessage", 4f);
 
         }
-        else if (startTime == 4 + 3)
+        else if (startTime == 7)
         {
             TapToSpeed.SetActive(false);
         }
@@ -336,9 +336,9 @@ public class GameGUIFSM : MonoBehaviour
         ReadyGo.gameObject.SetActive(true);
         // The countdown takes two seconds. UI colliders stay off and GameEnd stays true until it
         // ends, so steering, shooting and scoring wait for it.
-        ReadyGo.text = 2.ToString();
+        ReadyGo.text = "2";
         yield return new WaitForSeconds(1f);
-        ReadyGo.text = 1.ToString();
+        ReadyGo.text = "1";
         yield return new WaitForSeconds(1f);
         ReadyGo.gameObject.SetActive(false); 
  
@@ -1321,8 +1321,8 @@ public class GameGUIFSM : MonoBehaviour
         {
             SelcctiobButtons[2].SetActive(false);
             // The label shows the real threshold, carUnlockScore per car, in thousands of metres.
-            int text = ActiveCarNum * carUnlockScore / 1000;
-            UnlockText.text = "Unlock at " + text + "000 m";
+            int unlockKm = ActiveCarNum * carUnlockScore / 1000;
+            UnlockText.text = "Unlock at " + unlockKm + "000 m";
             
         }
         else

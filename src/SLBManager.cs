@@ -138,7 +138,7 @@ public class SLBManager : MonoBehaviour {
 				{
 					LeaderBoardScoresText[i].text=tempCurrArr[i] +" m";
 					// The integer overload excludes the upper bound, so each step adds 15 to 39 m.
-					tempCurrArr[i]+=(int)Random.Range(15,40);
+					tempCurrArr[i]+=Random.Range(15,40);
 				}
 				else 
 				{
@@ -316,7 +316,7 @@ public class SLBManager : MonoBehaviour {
 		// PlayerPrefs.
 		if(PlayerPrefs.HasKey("PlayerNames")){
 			
-			NamesListString=(string)NamesListString+Name+"~";
+			NamesListString=NamesListString+Name+"~";
 			
 			PlayerPrefs.SetString("PlayerNames",NamesListString);
 		}else{

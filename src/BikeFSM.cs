@@ -625,7 +625,7 @@ public class BikeFSM : MonoBehaviour
         PlayRunningAnim();
     }
 
-    IEnumerator ResetBikeAfterSeconds1(float time)
+    IEnumerator ResetTimeScaleAfterSeconds(float time)
     {
         yield return new WaitForSeconds(time);
         Time.timeScale = 1.0f;
@@ -782,9 +782,8 @@ public class BikeFSM : MonoBehaviour
                 return;
             }
             // A hit after health reached 0 returns just above, so the ending that started at 0 runs
-            // once, and this index stays at or above 0. It only
-            // stays in range while HealthCount is below the length of healthIndicatorFillers,
-            // which holds HealthCountValue entries.
+            // once, and this index stays at or above 0. It only stays in range while HealthCount
+            // is below the length of healthIndicatorFillers, which holds HealthCountValue entries.
             healthIndicatorFillers[HealthCount].SetActive(false);
             // Damage visuals change at set health values for each car. For example, car 0 with 6
             // health shows damage at 4 and ends at 0. Car 4 swaps through three damage meshes at
